@@ -57,7 +57,7 @@ namespace BeamDesign
             this.met = 0.004;
 
             double E = 200000;
-            double beta = fc.toUnit(Unit.ksi).v > 4 ? Math.Max(0.65, 0.85 - 0.05 * (fc.toUnit(Unit.ksi).v - 4)) : 0.85;
+            double beta = fc.dblUnit(Unit.ksi) > 4 ? Math.Max(0.65, 0.85 - 0.05 * (fc.dblUnit(Unit.ksi) - 4)) : 0.85;
             
             this._errormsg = new List<string>();
             if (maxlayers < 1)
@@ -224,6 +224,10 @@ namespace BeamDesign
         {
             get { return mNumbarsPerLayerList.ToArray(); }
         }
+        public override MyDouble MainBar
+        {
+            get { return mDB; }
+        }
         /// <summary>
         /// gets eror message on problems encountered during designs
         /// </summary>
@@ -256,7 +260,7 @@ namespace BeamDesign
                 "\nMaximum tensile strain = " + Util.r2str(met, 6) +
                 "\nMinimum clear cover to tie bar = " + this.mClearCover.toUnit(usecdim) +
                 "\nMinimum clear spacing of main bar = " + this.mClearSpacing.toUnit(usecdim) +
-                "\nMinimum area of main bar = " + this.mAsmin.toUnit(usecdim) + "^2" +
+                "\nMinimum area of main bar = " + this.mAsmin?.toUnit(usecdim == Unit.@in ? Unit.in2 : Unit.mm2) +
                 "\nConcrete cylinder strength = " + mFc +
                 "\nMain bar yield stress = " + mFymain +
                 "\nShear tie yield stress = " + mFytie + "\n";

@@ -219,6 +219,10 @@ namespace BeamDesign
         {
             get { return mNumbarsPerLayerList.ToArray(); }
         }
+        public override MyDouble MainBar
+        {
+            get { return mDB; }
+        }
         /// <summary>
         /// gets eror message on problems encountered during designs
         /// </summary>
@@ -248,7 +252,7 @@ namespace BeamDesign
                 "\nMaximum tensile strain = " + Util.r2str(met, 6) +
                 "\nMinimum clear cover to tie bar = " + this.mClearCover.toUnit(usecdim) +
                 "\nMinimum clear spacing of main bar = " + this.mClearSpacing.toUnit(usecdim) +
-                "\nMinimum area of main bar = " + this.mAsmin.toUnit(usecdim) + "^2" +
+                "\nMinimum area of main bar = " + this.mAsmin?.toUnit(usecdim == Unit.@in ? Unit.in2 : Unit.mm2) +
                 "\nConcrete cylinder strength = " + mFc +
                 "\nMain bar yield stress = " + mFymain +
                 "\nShear tie yield stress = " + mFytie + "\n";

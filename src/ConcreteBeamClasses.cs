@@ -15,6 +15,8 @@ namespace BeamDesign
 
         public abstract int[] NumBarsPerLayer { get; }   //num bars per layer
 
+        public abstract MyDouble MainBar { get; }   //main bar diameter chosen by the design
+
         public abstract string GetErrorMsg { get; } //messge to be shown for error
 
         public abstract string GetDesignReport(Unit usecdim, Unit uforce, Unit umoment, string DIA, MyDouble[] barlist); //design report
@@ -310,6 +312,11 @@ namespace BeamDesign
         {
             get { return mNumbarsPerLayerList.ToArray(); }
         }
+
+        public override MyDouble MainBar
+        {
+            get { return mDB; }
+        }
         
         public override string GetErrorMsg
         {
@@ -341,7 +348,7 @@ namespace BeamDesign
                                  "Maximum tensile strain = " + Util.r2str(met, 6) + "\n" +
                                  "Minimum clear cover to tie bar = " + mClearCover.toUnit(usecdim) + "\n" +
                                  "Minimum clear spacing of main bar = " + mClearSpacing.toUnit(usecdim) + "\n" +
-                                 "Minimum area of main bar = " + mAsmin.toUnit(usecdim) + "^2" + "\n" +
+                                 "Minimum area of main bar = " + mAsmin?.toUnit(usecdim == Unit.@in ? Unit.in2 : Unit.mm2) + "\n" +
                                  "Concrete cylinder strength = " + mFc + "\n" +
                                  "Main bar yield stress = " + mFymain + "\n" +
                                  "Shear tie yield stress = " + mFytie + "\n";
