@@ -36,7 +36,7 @@ namespace Android.App
             var layout = GetType().Assembly.GetType(resource + "Layout").GetFields().First(f => (int)f.GetValue(null) == layoutResID);
             var ids = GetType().Assembly.GetType(resource + "Id");
             XNamespace android = "http://schemas.android.com/apk/res/android";
-            var xml = XDocument.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "layout", layout.Name + ".axml"));
+            var xml = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "layout", layout.Name + ".axml"));
             foreach (var element in xml.Descendants())
             {
                 var id = (string)element.Attribute(android + "id");

@@ -73,7 +73,7 @@ namespace Android.Graphics
 
         public void DrawTextOnPath(string text, Path path, float hOffset, float vOffset, Paint paint)
         {
-            using (var font = new SKFont(SKTypeface.Default, paint.TextSize))
+            using (var font = paint.NewFont())
                 mCanvas.DrawTextOnPath(text, path.mSKPath, hOffset, vOffset, (SKTextAlign)paint.TextAlign, font, paint.mSKPaint);
         }
     }
@@ -100,7 +100,6 @@ namespace Android.Graphics
 
         public bool AntiAlias
         {
-            get { return mSKPaint.IsAntialias; }
             set { mSKPaint.IsAntialias = value; }
         }
 
@@ -120,8 +119,13 @@ namespace Android.Graphics
 
         public float MeasureText(string text)
         {
-            using (var font = new SKFont(SKTypeface.Default, TextSize))
+            using (var font = NewFont())
                 return font.MeasureText(text, mSKPaint);
+        }
+
+        internal SKFont NewFont()
+        {
+            return new SKFont(SKTypeface.Default, TextSize);
         }
     }
 
