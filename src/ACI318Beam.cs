@@ -85,7 +85,7 @@ namespace BeamDesign
                 db = Math.Min(fymain.v, met * E);
                 this.mDB = DBlist[mibar];
                 d1 = h.v - co.v - this.mdtie.v - this.mDB.v / 2;
-                this.mc = (d1 * mec) / (mec + beta * met);
+                this.mc = (d1 * mec) / (mec + met);
                 double a0 = beta * mc;
                 this.mAsmin = new MyDouble(Math.Max(200 / fymain.dblUnit(Unit.psi), 3 * Math.Sqrt(fc.dblUnit(Unit.psi)) / fymain.dblUnit(Unit.psi)) * b.v * d1, Unit.mm2);
                 double Ast = Math.Max((Mu.v / (db * (d1 - a0 / 2))), mAsmin.v);
@@ -176,9 +176,9 @@ namespace BeamDesign
             double phiVs = 0.75;
             this.mVs = new MyDouble(Math.Max(0.001,Vu.v / phiVs - this.mVc.v), Unit.N);
 
-            //maximum shear capacity Vu
+            //maximum shear reinforcement capacity Vs
             MyDouble By = new MyDouble(8 * Math.Sqrt(fc.dblUnit(Unit.psi)) * b.dblUnit(Unit.@in) * d1 / 25.4, Unit.lbf);
-            this.mShearDesignOK = this.mVu.v < By.v;
+            this.mShearDesignOK = this.mVs.v < By.v;
 
             if (!this.mShearDesignOK)
             {

@@ -86,7 +86,7 @@ namespace BeamDesign
                 double db = Math.Min(fymain.v, met * E);
                 this.mDB = DBlist[mibar];
                 d1 = h.v - co.v - this.mdb.v - this.mDB.v / 2;
-                this.mc = (d1 * mec) / (mec + gam * met);
+                this.mc = (d1 * mec) / (mec + met);
                 double a0 = gam * mc;
                 
                 double dashvalue = 0.6 * Math.Sqrt(fc.v);
@@ -133,7 +133,7 @@ namespace BeamDesign
                         sumdAst += ST[i] * d[i];
                         sumST += ST[i];
                     }
-                    double afinal = sumST / (0.85 * mFc.v * b.v);
+                    double afinal = sumST / (beta * mFc.v * b.v);
                     this.mafinal = new MyDouble(afinal, Unit.mm);
                     double phiMnval = phi * (sumdAst - beta*fc.v * afinal * b.v * (afinal / 2)) / 1000 / 1000;
                     this.mphiMn = new MyDouble(phiMnval, Unit.kNm);
@@ -177,7 +177,7 @@ namespace BeamDesign
              double Vuc = k1 * b.v * d1 * beta1 * Math.Pow(sumAstotal/b.v/d1, 1.0/3.0);  
             this.mphiVuc = new MyDouble(phi2 * Vuc, Unit.N);
             double vealtcheck = 0.2 * fc.v * b.v * d1;
-            this.mShearDesignOK = vealtcheck > mVu.v;
+            this.mShearDesignOK = vealtcheck > mVu.v / phi2;
             
             if (!this.mShearDesignOK)
             {

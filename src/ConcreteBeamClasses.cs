@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using Android.Graphics;
 
@@ -206,7 +207,7 @@ namespace BeamDesign
                         inp2 = inp2 + Fs[j];
                     }
 
-                    double a = inp2 / (alphacc_prime * mFc.v * b.v);
+                    double a = inp2 / (alphaCC * k * b.v);
                     mafinal = new MyDouble(a, Unit.mm);
 
                     double physicalMn = inp3 - alphaCC * k * a * b.v * (a / 2);
@@ -257,7 +258,7 @@ namespace BeamDesign
             if (n_leg_sheartie > 0)
             {
                 double AswbyS = n_leg_sheartie * Math.PI / 4 * Math.Pow(mdb.v, 2);
-                double roundvayvidh = Math.Min((AswbyS / (b.v * ad)), 0.02);
+                double roundvayvidh = Math.Min((Math.PI / 4 * Math.Pow(mDB.v, 2) * mNumbarsPerLayerList.Sum() / (b.v * ad)), 0.02);
 
                 // Vrdc
                 mVrdc = new MyDouble(Math.Max(vmin, (k3 * k2 * Math.Pow((100 * roundvayvidh * fck.v), (1.0 / 3.0)))) * (b.v * ad), Unit.N);
@@ -268,7 +269,7 @@ namespace BeamDesign
                 double lower_bound = 0.08 * Math.Sqrt(fck.v) / fytie.v;
                 double s1 = Math.Min(Max_Z, AswbyS / (lower_bound * b.v));
 
-                mvEd = new MyDouble(Vu.v / (0.9 * b.v * Z), Unit.MPa);
+                mvEd = new MyDouble(Vu.v / (b.v * Z), Unit.MPa);
                 double agdeKhonaKon = Math.Atan(0.4);
 
                 mvRdmax = new MyDouble(k4 * k / ((1 / Math.Tan(agdeKhonaKon)) + (Math.Tan(agdeKhonaKon))), Unit.MPa);
@@ -593,7 +594,7 @@ namespace BeamDesign
                 case Unit.in2:
                     return v / Math.Pow(25.4,2);
                 case Unit.kPa_per_mm:
-                    return v * 1.0 / (1000.0 );
+                    return v * 1000.0;
                 case Unit.ksf_per_in:
                     return v * 530.4900295220133 ;
                 case Unit.N_per_m:

@@ -33,7 +33,7 @@ namespace BeamDesign.Tests
         [Theory]
         [InlineData(0, "Design code: ACI 318-08", "Moment capacity, φMn = 191.448kNm")]
         [InlineData(1, "Design code: AS3600-09", "Moment capacity, φMn = 170.176kNm")]
-        [InlineData(2, "Design code: EUROCODE 2", "Moment capacity, φMn = 192.103kNm")]
+        [InlineData(2, "Design code: EUROCODE 2", "Moment capacity, φMn = 179.811kNm")]
         public void EachCodeDesignsTheBeam(int code, string title, string capacity)
         {
             var report = Report(Design(code));

@@ -20,9 +20,13 @@ namespace BeamDesign.Tests
         [InlineData(0, "txtMu=5000", "inadequate for bending moment")]
         [InlineData(1, "txtMu=5000", "inadequate for bending moment")]
         [InlineData(2, "txtMu=5000", "inadequate for bending moment")]
+        [InlineData(0, "txtMu=350", "inadequate for bending moment")]
+        [InlineData(1, "txtMu=300", "inadequate for bending moment")]
         [InlineData(0, "txtVu=2000", "inadequate for shear (web crushing), clause 11.4.7.9")]
         [InlineData(1, "txtVu=2000", "in adequate for shear (web crushing), clause 8.2.6")]
         [InlineData(2, "txtVu=2000", "Section inadequate for shear (web crushing)")]
+        [InlineData(0, "txtVu=450", "inadequate for shear (web crushing), clause 11.4.7.9")]
+        [InlineData(1, "txtVu=600", "in adequate for shear (web crushing), clause 8.2.6")]
         public void EachCodeReportsItsMistakesWithItsParameters(int code, string mistake, string message)
         {
             var report = Report(Design(code, mistake));
@@ -30,6 +34,15 @@ namespace BeamDesign.Tests
             Assert.Contains("Concrete cylinder strength = 28MPa", report);
             Assert.Contains("\nERROR MESSAGE\n", report);
             Assert.Contains(message, report);
+        }
+
+        [Theory]
+        [InlineData(1, "txtFc=60", "Depth of compression block = 35.758mm")]
+        [InlineData(2, "txtFc=28", "Concrete capacity, φVRdc = 79.219kN")]
+        [InlineData(2, "txtVu=450", "Maximum shear tie spacing = 109.217mm")]
+        public void EachCodeTakesItsBlockAndShearFromItsOwnFactors(int code, string change, string line)
+        {
+            Assert.Contains(line, Report(Design(code, change)));
         }
 
         [Fact]
@@ -60,6 +73,7 @@ namespace BeamDesign.Tests
             Assert.Equal("97.861kN", new MyDouble(22, Unit.kip).toUnit(Unit.kN).ToString());
             Assert.Equal("1in^2", new MyDouble(645.16, Unit.mm2).toUnit(Unit.in2).ToString());
             Assert.Equal(4.061, new MyDouble(28, Unit.MPa).dblUnit(Unit.ksi), 3);
+            Assert.Equal(2, new MyDouble(2, Unit.kPa_per_mm).dblUnit(Unit.kPa_per_mm), 9);
         }
 
         [Fact]
