@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.Gms.Ads;
-using Android.Util;
 
 namespace BeamDesign
 {

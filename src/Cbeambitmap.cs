@@ -1,7 +1,5 @@
 using System;
-using Android.Content.Res;
 using Android.Graphics;
-using System.Resources;
 
 namespace BeamDesign
 {

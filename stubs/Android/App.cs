@@ -1,4 +1,4 @@
-// Stand-in for Android.App, Android.Content, Android.Content.Res, Android.OS and Android.Util (Mono.Android):
+// Stand-in for Android.App, Android.Content and Android.OS (Mono.Android):
 // the members BeamDesign calls. SetContentView inflates the layout file that the app ships.
 using System;
 using System.Collections.Generic;
@@ -62,23 +62,9 @@ namespace Android.Content
     }
 }
 
-namespace Android.Content.Res
-{
-    public class Resources
-    {
-    }
-}
-
 namespace Android.OS
 {
     public class Bundle
-    {
-    }
-}
-
-namespace Android.Util
-{
-    public static class Log
     {
     }
 }
