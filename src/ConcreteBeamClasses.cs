@@ -85,23 +85,23 @@ namespace BeamDesign
                 return;
             }
 
-            double alphaCC;
-            double beta;
+            double eta;
+            double lambda;
 
             if (fck.v <50)
             {
-                beta = 0.8;
-                alphaCC  = 1;
+                lambda = 0.8;
+                eta  = 1;
             }
             else
             {
-                beta = Math.Max(0.7, 0.8 - (fck.v - 50) / 400) ;
-                alphaCC = Math.Max(0.8, 1 - (fck.v - 50) / 200);
+                lambda = Math.Max(0.7, 0.8 - (fck.v - 50) / 400) ;
+                eta = Math.Max(0.8, 1 - (fck.v - 50) / 200);
             }
 
-            double alphacc_prime = 0.85;
+            double alphacc = 0.85;
             double gammam = 1.5;                        
-            double k = alphacc_prime * fck.v / gammam;
+            double fcd = alphacc * fck.v / gammam;
             double k1 = 0.45;
 
             mec = 0.0035;
@@ -139,14 +139,14 @@ namespace BeamDesign
                 mDB = DBlist[ibar];
                 ad = h.v - co.v - mdb.v - mDB.v / 2.0;
                 mc = k1 * ad;
-                double dprime = beta * mc;
+                double a0 = lambda * mc;
 
                 //eurocode 2 recommends these values based on uk NA
-                var k_m = 0.3 * Math.Pow(fck.v, (2.0 / 3.0));
-                var k_m1 = Math.Max(0.0021, 0.26 * k_m / fymain.v);
+                var fctm = 0.3 * Math.Pow(fck.v, (2.0 / 3.0));
+                var rhomin = Math.Max(0.0021, 0.26 * fctm / fymain.v);
 
-                mAsmin = new MyDouble(k_m1 * b.v * ad, Unit.mm2);
-                var As = Math.Max(Mu.v / (fstress / gammas * (ad - (dprime) / 2.0)), mAsmin.v);
+                mAsmin = new MyDouble(rhomin * b.v * ad, Unit.mm2);
+                var As = Math.Max(Mu.v / (fstress / gammas * (ad - (a0) / 2.0)), mAsmin.v);
 
                 var Abar = (Math.PI / 4) * Math.Pow(mDB.v, 2);
                 var totalNumBars = (int)Math.Max(2,Math.Round(Math.Ceiling( As / Abar)));
@@ -181,38 +181,31 @@ namespace BeamDesign
 
                 while (true)
                 {
-                    double inp3 = 0;
-                    double inp2 = 0;
+                    double sumdAst = 0;
+                    double sumST = 0;
 
-                    int m = n1;
-
-                    for (int j = 0; j < m; j++)
+                    for (int j = 0; j < n1; j++)
                     {
-                        double[] inp1 = new double[m]; 
+                        double nAst = Abar * mNumbarsPerLayerList[j];
 
-                        inp1[j] = Abar * mNumbarsPerLayerList[j];
+                        double d = ad - j * bardist;
 
-                        double[] inp = new double[m];
-                        inp[j] = ad - j * bardist;
+                        double epsilon_ps = (mec / mc) * (d - mc);
 
-                        double[] epsilon_ps = new double[m];
-                        epsilon_ps[j] = (mec / mc) * (inp[j] - mc);
+                        double Fs = Math.Min(fymain.v, epsilon_ps * Es) * nAst / gammas;
 
-                        double[] Fs = new double[m];
-                        Fs[j] = Math.Min(fymain.v, epsilon_ps[j] * Es) * inp1[j] / gammas;
-
-                        inp3 = inp3 + Fs[j] * inp[j];
-                        inp2 = inp2 + Fs[j];
+                        sumdAst = sumdAst + Fs * d;
+                        sumST = sumST + Fs;
                     }
 
-                    double a = inp2 / (alphaCC * k * b.v);
+                    double a = sumST / (eta * fcd * b.v);
                     mafinal = new MyDouble(a, Unit.mm);
 
-                    double physicalMn = inp3 - alphaCC * k * a * b.v * (a / 2);
+                    double physicalMn = sumdAst - eta * fcd * a * b.v * (a / 2);
                     double physicalMn_kNm = physicalMn / 1000 / 1000;
                     mphiMn = new MyDouble(physicalMn_kNm, Unit.kNm);
 
-                    mMomentSolutionFound = mphiMn.v > Mu.v && a < dprime;
+                    mMomentSolutionFound = mphiMn.v > Mu.v && a < a0;
 
                     var incrbars = !mMomentSolutionFound && (mNumbarsPerLayerList[n1 - 1] < maxbarsperlayer);
 
@@ -255,29 +248,29 @@ namespace BeamDesign
             double k3 = (0.18 / gammam); 
             if (n_leg_sheartie > 0)
             {
-                double AswbyS = n_leg_sheartie * Math.PI / 4 * Math.Pow(mdb.v, 2);
-                double roundvayvidh = Math.Min((Math.PI / 4 * Math.Pow(mDB.v, 2) * mNumbarsPerLayerList.Sum() / (b.v * ad)), 0.02);
+                double Asw = n_leg_sheartie * Math.PI / 4 * Math.Pow(mdb.v, 2);
+                double rhol = Math.Min((Math.PI / 4 * Math.Pow(mDB.v, 2) * mNumbarsPerLayerList.Sum() / (b.v * ad)), 0.02);
 
                 // Vrdc
-                mVrdc = new MyDouble(Math.Max(vmin, (k3 * k2 * Math.Pow((100 * roundvayvidh * fck.v), (1.0 / 3.0)))) * (b.v * ad), Unit.N);
+                mVrdc = new MyDouble(Math.Max(vmin, (k3 * k2 * Math.Pow((100 * rhol * fck.v), (1.0 / 3.0)))) * (b.v * ad), Unit.N);
 
                 double k4 = 0.6 * (1 - fck.v / 250);//0.6 for concrete with normal weight and 0,5 for lightweight     
                 double Z = 0.9 * ad;
-                double Max_Z = 0.75 * ad;
+                double MaxSpacing = 0.75 * ad;
                 double lower_bound = 0.08 * Math.Sqrt(fck.v) / fytie.v;
-                double s1 = Math.Min(Max_Z, AswbyS / (lower_bound * b.v));
+                double s1 = Math.Min(MaxSpacing, Asw / (lower_bound * b.v));
 
                 mvEd = new MyDouble(Vu.v / (b.v * Z), Unit.MPa);
-                double agdeKhonaKon = Math.Atan(0.4);
+                double theta = Math.Atan(0.4);
 
-                mvRdmax = new MyDouble(k4 * k / ((1 / Math.Tan(agdeKhonaKon)) + (Math.Tan(agdeKhonaKon))), Unit.MPa);
+                mvRdmax = new MyDouble(k4 * fcd / ((1 / Math.Tan(theta)) + (Math.Tan(theta))), Unit.MPa);
 
                 mShearDesignOK = true;
 
                 if (mvEd.v > mvRdmax.v)
                 {
-                    double agdeKhonaKon45 = Math.Atan(1.0);
-                    mvRdmax = new MyDouble(k4 * k / ((1 / Math.Tan(agdeKhonaKon45)) + (Math.Tan(agdeKhonaKon45))), Unit.MPa);
+                    double theta45 = Math.Atan(1.0);
+                    mvRdmax = new MyDouble(k4 * fcd / ((1 / Math.Tan(theta45)) + (Math.Tan(theta45))), Unit.MPa);
                     if (mvEd.v > mvRdmax.v)
                     {
                         mShearDesignOK = false;
@@ -285,14 +278,14 @@ namespace BeamDesign
                     }
                     else
                     {
-                        agdeKhonaKon = 0.5 * Math.Asin(mvEd.v / (0.2 * fck.v * (1 - fck.v / 250)));  //where fck is in MPa
+                        theta = 0.5 * Math.Asin(mvEd.v / (0.2 * fck.v * (1 - fck.v / 250)));  //where fck is in MPa
                     }
                 }
 
-                double s2 = AswbyS * (fytie.v / gammas) / Math.Tan(agdeKhonaKon) / (mvEd.v * b.v);
+                double s2 = Asw * (fytie.v / gammas) / Math.Tan(theta) / (mvEd.v * b.v);
 
                 mTieSpacing = new MyDouble(Math.Min(s2, s1), Unit.mm);
-                mVrds = new MyDouble((AswbyS / mTieSpacing.v) * Z * (fytie.v / gammas) / Math.Tan(agdeKhonaKon), Unit.N);
+                mVrds = new MyDouble((Asw / mTieSpacing.v) * Z * (fytie.v / gammas) / Math.Tan(theta), Unit.N);
             }
             else
             {
