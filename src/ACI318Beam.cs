@@ -78,17 +78,17 @@ namespace BeamDesign
             this.mphiMn = new MyDouble(0, Unit.kNm);
             this.mdtie = mindtie;
             this.mNumbarsPerLayerList = new List<int>();
-            double db;
+            double fstress;
             double d1 = 0;
             while (!mMomentSolutionFound && mibar < nNBarMain)
             {
-                db = Math.Min(fymain.v, met * E);
+                fstress = Math.Min(fymain.v, met * E);
                 this.mDB = DBlist[mibar];
                 d1 = h.v - co.v - this.mdtie.v - this.mDB.v / 2;
                 this.mc = (d1 * mec) / (mec + met);
                 double a0 = beta * mc;
                 this.mAsmin = new MyDouble(Math.Max(200 / fymain.dblUnit(Unit.psi), 3 * Math.Sqrt(fc.dblUnit(Unit.psi)) / fymain.dblUnit(Unit.psi)) * b.v * d1, Unit.mm2);
-                double Ast = Math.Max((Mu.v / (db * (d1 - a0 / 2))), mAsmin.v);
+                double Ast = Math.Max((Mu.v / (fstress * (d1 - a0 / 2))), mAsmin.v);
                 double Asbar = Math.PI / 4 * Math.Pow(this.mDB.v, 2);
                 int numbarsreqd = (int)Math.Max(2, Math.Round(Math.Ceiling(Ast / Asbar)));
                 mmaxbarsperlayer = GetMaxbarsperlayer(b.v, co.v, clrspacing.v, mdtie.v, mDB.v);
@@ -112,23 +112,18 @@ namespace BeamDesign
                     for (int i = 0; i < nlayers; i++)
                     {
 
-                        double[] nAst = new double[nlayers];
-                        nAst[i] = Asbar * mNumbarsPerLayerList[i];
+                        double nAst = Asbar * mNumbarsPerLayerList[i];
 
-                        double[] d = new double[nlayers];
-                        d[i] = d1 - i * layerspacing;
+                        double d = d1 - i * layerspacing;
 
-                        double[] strain = new double[nlayers];
-                        strain[i] = (mec / mc) * (d[i] - mc);
+                        double strain = (mec / mc) * (d - mc);
 
-                        double[] stress = new double[nlayers];
-                        stress[i] = Math.Min(fymain.v, strain[i] * E);
+                        double stress = Math.Min(fymain.v, strain * E);
 
-                        double[] ST = new double[nlayers];
-                        ST[i] = stress[i] * nAst[i];
+                        double ST = stress * nAst;
 
-                        sumdAst += ST[i] * d[i];
-                        sumST += ST[i];
+                        sumdAst += ST * d;
+                        sumST += ST;
                     }
                     double afinal = sumST / (0.85 * mFc.v * b.v);
                     this.mafinal = new MyDouble(afinal, Unit.mm);

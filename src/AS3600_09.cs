@@ -83,7 +83,7 @@ namespace BeamDesign
             double d1 = 0.0;
             while (!mMomentSolutionFound && mibar < nNBarMain)
             {
-                double db = Math.Min(fymain.v, met * E);
+                double fstress = Math.Min(fymain.v, met * E);
                 this.mDB = DBlist[mibar];
                 d1 = h.v - co.v - this.mdb.v - this.mDB.v / 2;
                 this.mc = (d1 * mec) / (mec + met);
@@ -91,7 +91,7 @@ namespace BeamDesign
                 
                 double dashvalue = 0.6 * Math.Sqrt(fc.v);
                 this.mAsmin = new MyDouble(0.2 * Math.Pow(h.v/d1,2) * dashvalue / fymain.v * b.v * d1, Unit.mm2);
-                double Ast = Math.Max((Mu.v / (db * (d1 - a0 / 2))), mAsmin.v);
+                double Ast = Math.Max((Mu.v / (fstress * (d1 - a0 / 2))), mAsmin.v);
                 double Asbar = Math.PI / 4 * Math.Pow(this.mDB.v, 2);
                 int numbarsreqd = (int)Math.Max(2,Math.Round(Math.Ceiling(Ast / Asbar)));
                 mmaxbarsperlayer = getMaxbarsperlayer(b.v, co.v, clrspacing.v, mdb.v, mDB.v); 
@@ -115,23 +115,18 @@ namespace BeamDesign
                     for (int i = 0; i < nlayers; i++)
                     {
 
-                        double[] nAst = new double[nlayers];
-                        nAst[i] = Asbar * mNumbarsPerLayerList[i];
+                        double nAst = Asbar * mNumbarsPerLayerList[i];
 
-                        double[] d = new double[nlayers];
-                        d[i] = d1 - i * layerspacing;
+                        double d = d1 - i * layerspacing;
 
-                        double[] strain = new double[nlayers];
-                        strain[i] = (mec / mc) * (d[i] - mc);
+                        double strain = (mec / mc) * (d - mc);
 
-                        double[] stress = new double[nlayers];
-                        stress[i] = Math.Min(fymain.v, strain[i] * E);
+                        double stress = Math.Min(fymain.v, strain * E);
 
-                        double[] ST = new double[nlayers];
-                        ST[i] = stress[i] * nAst[i];
+                        double ST = stress * nAst;
 
-                        sumdAst += ST[i] * d[i];
-                        sumST += ST[i];
+                        sumdAst += ST * d;
+                        sumST += ST;
                     }
                     double afinal = sumST / (beta * mFc.v * b.v);
                     this.mafinal = new MyDouble(afinal, Unit.mm);
