@@ -157,23 +157,23 @@ namespace BeamDesign
             if (!mMomentSolutionFound) this._errormsg.Add("Beam size/reinforcement combination\n " +
                 "inadequate for bending moment\n\n");
             //shear
-            double phi = 1;
+            double lambda = 1;
             //concrete capacity
-            this.mVc = new MyDouble(2 * phi * Math.Sqrt(fc.dblUnit(Unit.psi)) * b.dblUnit(Unit.@in) * d1 / 25.4, Unit.lbf);
+            this.mVc = new MyDouble(2 * lambda * Math.Sqrt(fc.dblUnit(Unit.psi)) * b.dblUnit(Unit.@in) * d1 / 25.4, Unit.lbf);
             //adhering tie rebar area for a section with a number of legs
              MyDouble ATie = new MyDouble(n_leg_sheartie * Math.PI / 4 * mindtie.v * mindtie.v, Unit.mm2);
-            //minimum tie size = yield stress/(psi) * (tie area)/(in2)/(beam width)/(in) /(0.75sqrt(fc)/(psi) 
-            MyDouble tiesizemin = new MyDouble(ATie.dblUnit(Unit.in2) * fytie.dblUnit(Unit.psi) /
+            //maximum tie spacing = yield stress/(psi) * (tie area)/(in2)/(beam width)/(in) /(0.75sqrt(fc)/(psi) 
+            MyDouble tiespacingmax = new MyDouble(ATie.dblUnit(Unit.in2) * fytie.dblUnit(Unit.psi) /
                 (0.75 * Math.Sqrt(fc.dblUnit(Unit.psi)) * b.dblUnit(Unit.@in)), Unit.@in);
-            //minimum tie size based on the eqn. Avfy / 50bw
-            MyDouble tiesizemin2 = new MyDouble(ATie.dblUnit(Unit.in2) * fytie.dblUnit(Unit.psi) / (50 * b.dblUnit(Unit.@in)), Unit.@in);
+            //maximum tie spacing based on the eqn. Avfy / 50bw
+            MyDouble tiespacingmax2 = new MyDouble(ATie.dblUnit(Unit.in2) * fytie.dblUnit(Unit.psi) / (50 * b.dblUnit(Unit.@in)), Unit.@in);
             //shear strength attributed to shear reinforcement
             double phiVs = 0.75;
             this.mVs = new MyDouble(Math.Max(0.001,Vu.v / phiVs - this.mVc.v), Unit.N);
 
             //maximum shear reinforcement capacity Vs
-            MyDouble By = new MyDouble(8 * Math.Sqrt(fc.dblUnit(Unit.psi)) * b.dblUnit(Unit.@in) * d1 / 25.4, Unit.lbf);
-            this.mShearDesignOK = this.mVs.v < By.v;
+            MyDouble VsMax = new MyDouble(8 * Math.Sqrt(fc.dblUnit(Unit.psi)) * b.dblUnit(Unit.@in) * d1 / 25.4, Unit.lbf);
+            this.mShearDesignOK = this.mVs.v < VsMax.v;
 
             if (!this.mShearDesignOK)
             {
@@ -184,9 +184,9 @@ namespace BeamDesign
             {
                 double MaxSpacing = ATie.v * fytie.v ;
                 MaxSpacing = MaxSpacing / mVs.v * d1;
-                double finaltiespacing = Math.Min(tiesizemin.v, tiesizemin2.v); 
+                double finaltiespacing = Math.Min(tiespacingmax.v, tiespacingmax2.v); 
                 finaltiespacing = Math.Min(finaltiespacing, MaxSpacing);
-                if (mVs.v < By.v / 2)
+                if (mVs.v < VsMax.v / 2)
                 {
                     finaltiespacing = Math.Min(finaltiespacing, d1 / 2);
                     finaltiespacing = Math.Min(finaltiespacing, 24 * 25.4);
@@ -244,7 +244,7 @@ namespace BeamDesign
         public override string GetDesignReport(Unit usecdim, Unit uforce, Unit umoment, string DIA, MyDouble[] barlist)
         {
             string phi = "φ";
-            double phi_bend = 0.75;
+            double phi_shear = 0.75;
             string presult = "";
             presult = 
                 "SINGLY REINFORCED BEAM DESIGN\nDesign code: ACI 318-08" +
@@ -278,9 +278,9 @@ namespace BeamDesign
             {
                 string ts = barlist[miTie].toUnit(usecdim).ToString();
                 string ms = this.mTieSpacing.toUnit(usecdim).ToString();
-                MyDouble phiVc = new MyDouble(phi_bend * this.mVc.v, Unit.N);
+                MyDouble phiVc = new MyDouble(phi_shear * this.mVc.v, Unit.N);
                 string s = phiVc.toUnit(uforce).ToString();
-                MyDouble phiVsMy = new MyDouble(phi_bend * this.mVs.v, Unit.N);
+                MyDouble phiVsMy = new MyDouble(phi_shear * this.mVs.v, Unit.N);
                 string s2 = phiVsMy.toUnit(uforce).ToString();
                 presult3 += "Shear tie size = " + ts +
                     "\nNumber of shear tie legs\ncrossing the shear plane = " + mNumTieLegs.ToString() +
