@@ -89,8 +89,8 @@ namespace BeamDesign
                 this.mc = (d1 * mec) / (mec + met);
                 double a0 = gam * mc;
                 
-                double dashvalue = 0.6 * Math.Sqrt(fc.v);
-                this.mAsmin = new MyDouble(0.2 * Math.Pow(h.v/d1,2) * dashvalue / fymain.v * b.v * d1, Unit.mm2);
+                double fctf = 0.6 * Math.Sqrt(fc.v);
+                this.mAsmin = new MyDouble(0.2 * Math.Pow(h.v/d1,2) * fctf / fymain.v * b.v * d1, Unit.mm2);
                 double Ast = Math.Max((Mu.v / (fstress * (d1 - a0 / 2))), mAsmin.v);
                 double Asbar = Math.PI / 4 * Math.Pow(this.mDB.v, 2);
                 int numbarsreqd = (int)Math.Max(2,Math.Round(Math.Ceiling(Ast / Asbar)));
@@ -161,18 +161,18 @@ namespace BeamDesign
                 "inadequate for bending moment\n\n");
             //shear AS3600_2009
             double phi2 = 0.7;
-            double k1 = Math.Max(1.1, 1.1 * (1.6 - d1/1000));
-            double beta1 = Math.Min(4, Math.Pow(fc.v,1.0/3.0));
+            double beta1 = Math.Max(1.1, 1.1 * (1.6 - d1/1000));
+            double fcv = Math.Min(4, Math.Pow(fc.v,1.0/3.0));
             double sumAstotal = 0;
             for (int i = 0; i < this.mNumbarsPerLayerList.Count; i++)
             {
                 double abar = Math.PI / 4 * Math.Pow(this.mDB.v, 2);
                 sumAstotal += abar * this.mNumbarsPerLayerList[i];
             }
-             double Vuc = k1 * b.v * d1 * beta1 * Math.Pow(sumAstotal/b.v/d1, 1.0/3.0);  
+             double Vuc = beta1 * b.v * d1 * fcv * Math.Pow(sumAstotal/b.v/d1, 1.0/3.0);  
             this.mphiVuc = new MyDouble(phi2 * Vuc, Unit.N);
-            double vealtcheck = 0.2 * fc.v * b.v * d1;
-            this.mShearDesignOK = vealtcheck > mVu.v / phi2;
+            double Vumax = 0.2 * fc.v * b.v * d1;
+            this.mShearDesignOK = Vumax > mVu.v / phi2;
             
             if (!this.mShearDesignOK)
             {
