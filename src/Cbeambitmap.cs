@@ -183,7 +183,7 @@ namespace BeamDesign
         {
             float dist_FS = mfcover + mfdtie + (mfDB / 2);
             float gap_bet_bars = (mfB - dist_FS * 2) / (mfNumBarsPerLayer[0] - 1f);
-            float clrgb = (float)Math.Max(25 * mscale_geom + mfDB, 2 * mfDB);
+            float layerspacing = (float)Math.Max(25 * mscale_geom + mfDB, 2 * mfDB);
 
             int totalNumBars = 0;
             for (int i=0; i<mfNumBarsPerLayer.Length;i++)
@@ -199,7 +199,7 @@ namespace BeamDesign
                 for (int j = 0; j < mfNumBarsPerLayer[i]; j++)
                 {
                     pos[n] = j * gap_bet_bars;
-                    pos[n + 1] = (mfNumBarsPerLayer.Length - 1) * clrgb - i * clrgb;
+                    pos[n + 1] = (mfNumBarsPerLayer.Length - 1) * layerspacing - i * layerspacing;
                     n += 2;
                 }
             }
@@ -208,7 +208,7 @@ namespace BeamDesign
 
             reoTransform.SetTranslate(
                 mx0 - mfB / 2 + dist_FS, 
-                my0 + mfH / 2 - (dist_FS + (mfNumBarsPerLayer.Length - 1) * clrgb));
+                my0 + mfH / 2 - (dist_FS + (mfNumBarsPerLayer.Length - 1) * layerspacing));
 
             reoTransform.MapPoints(pos);
 
@@ -241,10 +241,9 @@ namespace BeamDesign
             mpaint.SetStyle(Paint.Style.Stroke);
             drawBeamSection(mpaint);
 
-            var mpaintcolor1 = mpaint;
-            mpaintcolor1.SetStyle(Paint.Style.Fill);
-            mpaintcolor1.Color = beamcolor;
-            drawReo(mpaintcolor1);
+            mpaint.SetStyle(Paint.Style.Fill);
+            mpaint.Color = beamcolor;
+            drawReo(mpaint);
             
             return mbitmap_final;
         }
