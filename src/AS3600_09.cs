@@ -101,7 +101,7 @@ namespace BeamDesign
                     mMomentSolutionFound = false;
                     return;
                 }
-                int nlayers = Math.Min((int)Math.Round(Math.Ceiling((double)numbarsreqd / (double)mmaxbarsperlayer)), maxlayers);
+                int nlayers = Math.Min((int)Math.Round(Math.Ceiling((double)numbarsreqd / mmaxbarsperlayer)), maxlayers);
                 double layerspacing = Math.Max(25 + this.mDB.v, this.mDB.v * 2);
                 this.mNumbarsPerLayerList.Clear();
                 for (int i = 0; i < nlayers - 1; i++) this.mNumbarsPerLayerList.Add(this.mmaxbarsperlayer);
@@ -207,8 +207,7 @@ namespace BeamDesign
 
             double wpath = b - 2 * (c + db + DB / 2);
             double barspacing1 = Math.Max(clrspacing + DB, 2 * DB);
-            int maxbarsperlayera = (int)Math.Round(Math.Floor(wpath / barspacing1) + 1);
-            return maxbarsperlayera;
+            return (int)Math.Round(Math.Floor(wpath / barspacing1) + 1);
         }
         public override int[] NumBarsPerLayer
         {

@@ -565,7 +565,7 @@ namespace BeamDesign
                 case Unit.lbf:
                     return v / 4.448;
                 case Unit.kip:
-                    return v / 4448.0; ;
+                    return v / 4448.0;
                  
                 case Unit.Nm:
                     return v / 1000.0;
